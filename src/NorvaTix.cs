@@ -11,20 +11,11 @@ using System.Data;
 using System.ServiceModel;
 using System.Xml;
 using Elmetro.Ef.Broker.Contract;
-using Elmetro.Ef.Broker.Contract.Message;
-using Elmetro.Ef.Broker.Contract.Query.Request;
-using Elmetro.Ef.Broker.Contract.Reply;
-using Elmetro.Ef.Broker.Contract.Write.Request;
-using Elmetro.Ef.Broker.Contract.Write.Request.Doc;
 using Elmetro.Ef.Broker.Enum;
-using Elmetro.Ef.Broker.Enum.View;
 using Elmetro.Ef.Broker.Extension;
 using Elmetro.Ef.Broker.Model;
 using Elmetro.Ef.Broker.Model.Common;
-using Elmetro.Ef.Broker.Model.Query;
 using Elmetro.Ef.Broker.Model.Response;
-using Elmetro.Ef.Broker.Model.Response.Doc;
-using Elmetro.Ef.Broker.Model.Response.Menu;
 using Elmetro.Ef.Broker.Properties;
 using Elmetro.Ef.Broker.Util;
 using Elmetro.Ef.Broker.Control;
@@ -40,7 +31,6 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using SHDocVw;
 using System.Threading;
-using Elmetro.Ef.Broker.Contract.Log;
 using System.ComponentModel;
 
 namespace Elmetro.Ef.Broker
@@ -646,7 +636,7 @@ namespace Elmetro.Ef.Broker
                                 if (!String.IsNullOrEmpty(ykiho))
                                 {
                                     Response<DBNull> res = null;
-                                    bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, out res);
+                                    bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, ref res);
 
                                     if (!isTokenlogin)
                                         return;
@@ -698,7 +688,7 @@ namespace Elmetro.Ef.Broker
                             if (!String.IsNullOrEmpty(ykiho))
                             {
                                 Response<DBNull> res = null;
-                                bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, out res);
+                                bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, ref res);
                                 
                                 if (!isTokenlogin)
                                     return;
@@ -762,7 +752,7 @@ namespace Elmetro.Ef.Broker
                                 if (!String.IsNullOrEmpty(ykiho))
                                 {
                                     Response<DBNull> res = null;
-                                    bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, out res);
+                                    bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, ref res);
                                     
                                     if (!isTokenlogin)
                                         return;
@@ -794,9 +784,9 @@ namespace Elmetro.Ef.Broker
                                 string contentType = string.Empty;
 
                                 if(string.IsNullOrEmpty(strParam))
-                                    responseMsg = httputil.RequestCustom(ctx.Request.HttpMethod, ctx.Request.Headers.Get("Content-Type"), out contentType);
+                                    responseMsg = httputil.RequestCustom(ctx.Request.HttpMethod, ctx.Request.Headers.Get("Content-Type"), ref contentType);
                                 else
-                                    responseMsg = httputil.RequestCustom(ctx.Request.HttpMethod, ctx.Request.Headers.Get("Content-Type"), out contentType, strParam.ToString());
+                                    responseMsg = httputil.RequestCustom(ctx.Request.HttpMethod, ctx.Request.Headers.Get("Content-Type"), ref contentType, strParam.ToString());
 
                                 ctx.Response.StatusCode = 200;
                                 ctx.Response.ContentType = contentType;
@@ -855,7 +845,7 @@ namespace Elmetro.Ef.Broker
                                     string jsonData = json;
                                     string mesaage = string.Empty; 
                                     
-                                    bFlag = jsonData.ValidationCheck(out mesaage);
+                                    bFlag = jsonData.ValidationCheck(ref mesaage);
                                         if (mesaage != string.Empty) {
                                             JObject ret = new JObject();
                                             ret.Add("Data", null);

@@ -1,5 +1,3 @@
-using Elmetro.Ef.Broker.Exception.Dto;
-using Elmetro.Ef.Broker.Exception.Exceptions;
 using Elmetro.Ef.Broker.Util;
 using Elmetro.Token.Model;
 using Elmetro.TokenUtil;

@@ -13,6 +13,11 @@ namespace Elmetro.Ef.Broker.Enum
         /// <summary>
         /// HTTP - API
         /// </summary>
-        NonTLS
+        NonTLS,
+
+        /// <summary>
+        /// HTTPS - client certificate (P12)
+        /// </summary>
+        P12
     }
 }

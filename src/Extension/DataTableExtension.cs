@@ -1,4 +1,3 @@
-using Elmetro.Ef.Broker.DbUtil;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -13,18 +13,18 @@ namespace Elmetro.Ef.Broker.Extension
         /// Generic으로 해당 enum값 반환
         /// 사용법 : 변수명.Convert<EnumName>();
         /// </summary>
-        public static T Convert<T>(this Enum value)
+        public static T Convert<T>(this System.Enum value)
         {
             // Converts by member name, not numeric value, so A.Red becomes B.Red whatever their
             // numbers are. Throws ArgumentException if T has no member with that name.
-            return (T)Enum.Parse(typeof(T), value.ToString());
+            return (T)System.Enum.Parse(typeof(T), value.ToString());
         }
 
         /// <summary>
         /// StringValue Attribute 값 반환
         /// 사용법: 변수명.ToStringValue();
         /// </summary>
-        public static string ToStringValue(this Enum value)
+        public static string ToStringValue(this System.Enum value)
         {
             string result = null;
             // value must be a named member, since GetField returns null for an undefined number.
@@ -43,7 +43,7 @@ namespace Elmetro.Ef.Broker.Extension
         /// DisplayValue Attribute값 반환
         /// 사용법: 변수명.ToDisplayValue();
         /// </summary>
-        public static string ToDisplayValue(this Enum value)
+        public static string ToDisplayValue(this System.Enum value)
         {
             string result = null;
 

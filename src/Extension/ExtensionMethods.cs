@@ -39,7 +39,7 @@ namespace Elmetro.Ef.Broker.Extension
         /// Returns null when the assembly did not load, the type name is not found, or the type has
         /// no public parameterless constructor. The cause is only logged.
         /// </summary>
-        public static object CreateObject(string name)
+        public static object CreateObject(this string name)
         {
             object obj = null;
 
@@ -127,7 +127,7 @@ namespace Elmetro.Ef.Broker.Extension
         /// parameter로 받은 Json내에 서류가 있을경우 추가
         /// 아닐경우 새로 생성
         /// </summary>
-        public static string createDoc(string ykiho, string json)
+        public static string createDoc(this string ykiho, string json)
         {
             // Any failure, including a missing type or method, returns an empty string.
             string result = string.Empty;
@@ -158,7 +158,7 @@ namespace Elmetro.Ef.Broker.Extension
         /// parameter로 받은 Json내에 서류가 있을경우 추가
         /// 아닐경우 새로 생성
         /// </summary>
-        public static string createTmpDoc(string ykiho, string json)
+        public static string createTmpDoc(this string ykiho, string json)
         {
             // Same contract as createDoc, calling the library's createTmpDoc.
             string result = string.Empty;
@@ -188,7 +188,7 @@ namespace Elmetro.Ef.Broker.Extension
         /// Same contract as createTmpDoc: the library's updateTmpDoc result as JSON, or an empty
         /// string on failure.
         /// </summary>
-        public static string updateTmpDoc(string ykiho, string json)
+        public static string updateTmpDoc(this string ykiho, string json)
         {
             string result = string.Empty;
 

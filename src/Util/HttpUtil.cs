@@ -11,13 +11,10 @@ using Elmetro.Ef.Broker.Enum;
 using Elmetro.Ef.Broker.Extension;
 using Elmetro.Ef.Broker.Model.Validation;
 using Elmetro.Ef.Broker.Util.Interface;
-using Elmetro.Token.Interface;
 using Elmetro.Token.Model;
-using Elmetro.Token.Util;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Net.NetworkInformation;
-using Elmetro.Ef.Broker.CodeFx;
 using System.Linq;
 
 namespace Elmetro.Ef.Broker.Util

@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Builds the broker, the stand-ins and the tests, then lays out an app folder:
+#   ./build.sh [APP_FOLDER]      (default: app)
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build NorvaTix.slnx -nologo -v q -clp:ErrorsOnly
+layout() {
+  local dir=$1
+  mkdir -p "$dir/data"
+  # settings the user changed stay as they are
+  for f in NorvaTix.exe.config hiraiea.exe.config; do [ -f "$dir/$f" ] || cp src/bin/Debug/net48/$f "$dir/"; done
+  find src/bin/Debug/net48 -maxdepth 1 -type f ! -name '*.exe.config' -exec cp {} "$dir/" \;
+  for n in user32 KAccessCSAPI AxELMETRO_C_Module; do gcc -shared -fPIC -O2 -o "$dir/lib$n.so" stubs/native/$n.c; done
+  # the type libraries that NorvaTix.tlbCheck looks for: written after the dlls
+  for t in ElmetroDiCom Elmetro.Ef.Eform Elmetro.Ef.Chuna Elmetro.Dynamic; do echo "type library placeholder" > "$dir/$t.tlb"; done
+}
+layout "${1:-app}"
