@@ -1589,7 +1589,8 @@ namespace Elmetro.Ef.Broker
             if ("Y".Equals(isMini))
             {
                 ShowInTaskbar = false;
-                Visible = false;
+                // Show() makes the window visible after Load returns: hide it after that.
+                BeginInvoke(new Action(() => Visible = false));
             }
             else
             {

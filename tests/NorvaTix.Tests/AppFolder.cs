@@ -1,8 +1,6 @@
-using System;
-using System.Configuration;
 using System.IO;
 using System.Windows.Forms;
-using Elmetro.Ef.Broker.Contract;
+using System.Xml;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,24 +13,26 @@ namespace NorvaTix.Tests
     internal static class AppFolder
     {
         public static readonly string Path = Application.StartupPath;
-        private static readonly string ConfigFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-        private static readonly string PristineConfig = File.ReadAllText(ConfigFile);
-        private static readonly string HiraFile = System.IO.Path.Combine(Path, "hiraiea.exe.config");
-        private static readonly string PristineHira = File.ReadAllText(HiraFile);
 
-        /// <summary>Shipped settings, then the given key/value pairs.</summary>
+        public static string File(string name)
+        {
+            return System.IO.Path.Combine(Path, name);
+        }
+
+        /// <summary>NorvaTix.exe.config as shipped (src/App.config), then the given key/value pairs.</summary>
         public static void ResetSettings(params string[] keyValues)
         {
-            File.WriteAllText(ConfigFile, PristineConfig);
-            File.WriteAllText(HiraFile, PristineHira);
-            ConfigurationManager.RefreshSection("appSettings");
+            XmlDocument doc = new XmlDocument();
+            doc.Load(File("shipped.config"));
             for (int i = 0; i < keyValues.Length; i += 2)
-                PublicTokenService.SetValueBySectionNameAndKey("appSettings", keyValues[i], keyValues[i + 1]);
+                doc.SelectSingleNode("//appSettings/add[@key='" + keyValues[i] + "']").Attributes["value"].Value = keyValues[i + 1];
+            doc.Save(File("NorvaTix.exe.config"));
+            WriteVersions("");
         }
 
         public static void WriteVersions(string appSettings)
         {
-            File.WriteAllText(HiraFile, "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" + appSettings + "</appSettings></configuration>");
+            System.IO.File.WriteAllText(File("hiraiea.exe.config"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" + appSettings + "</appSettings></configuration>");
         }
     }
 }

@@ -1,0 +1,135 @@
+using System.Configuration;
+using System.Linq;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using Elmetro.Ef.Broker.Control;
+using Elmetro.Ef.Broker.Util;
+using Xunit;
+
+namespace NorvaTix.Tests
+{
+    /// <summary>
+    /// The window as Program opens it: new NorvaTix(new Common()), shown, driven by its buttons.
+    /// </summary>
+    public class WindowTests
+    {
+        public WindowTests()
+        {
+            AppFolder.ResetSettings();
+        }
+
+        internal static Elmetro.Ef.Broker.NorvaTix Open()
+        {
+            var window = new Elmetro.Ef.Broker.NorvaTix(new Common());
+            window.Show();
+            Application.DoEvents();
+            return window;
+        }
+
+        internal static T Find<T>(Form form, string name) where T : System.Windows.Forms.Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        internal static void Click(Form form, string name)
+        {
+            Find<Button>(form, name).PerformClick();
+            Application.DoEvents();
+        }
+
+        internal static string Log(Form window)
+        {
+            return Find<TextBoxBase>(window, "txtLog").Text;
+        }
+
+        [Fact]
+        public void Window_opens_with_its_settings_and_tray_icon()
+        {
+            Sandbox.Run(() =>
+            {
+                var window = Open();
+
+                Assert.True(window.Visible);
+                Assert.Equal("127.0.0.1", Find<TextBox>(window, "txtIpAddress").Text);
+                Assert.Equal("9000", Find<TextBox>(window, "txtPort").Text);
+                Assert.True(Find<Button>(window, "btnServerStart").Enabled);
+                Assert.False(Find<Button>(window, "btnServerStop").Enabled);
+                Assert.True(window.ni.Visible);
+                Assert.Equal("종료", window.ni.ContextMenuStrip.Items[0].Text);
+            });
+        }
+
+        [Fact]
+        public void Settings_save_the_institution_code_encrypted()
+        {
+            Sandbox.Run(() =>
+            {
+                var window = Open();
+                Click(window, "btnConfig");
+                Click(window, "btnConfig");
+                Form config = Application.OpenForms["ConfigForm"];
+                Assert.Single(Application.OpenForms.Cast<Form>(), f => f.Name == "ConfigForm");
+
+                Find<TextBox>(config, "txtYkiho").Text = "12345678";
+                Click(config, "btnSave");
+
+                Assert.Null(Application.OpenForms["ConfigForm"]);
+            });
+            string stored = Elmetro.Ef.Broker.Contract.PublicTokenService.GetAppConfig("Ykiho", AppFolder.File("NorvaTix.exe.config"));
+            Assert.NotEqual("12345678", stored);
+            Assert.Equal("12345678", EncryptionUtil.DecryptStringFromBytes(stored));
+        }
+
+        [Fact]
+        public void Start_without_an_institution_code_asks_for_it_and_does_not_listen()
+        {
+            Sandbox.Run(() =>
+            {
+                var window = Open();
+                Click(window, "btnServerStart");
+
+                Assert.Contains("환경설정에서 요양기관 기호를 입력해주세요.", Log(window));
+                Assert.False(Find<Button>(window, "btnServerStop").Enabled);
+                Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 9000));
+            });
+        }
+
+        [Fact]
+        public void Log_panel_hides_shows_and_clears()
+        {
+            Sandbox.Run(() =>
+            {
+                var window = Open();
+                int height = window.Height;
+                Click(window, "btnServerStart");
+
+                Click(window, "btnLogHide");
+                Assert.False(Find<TextBoxBase>(window, "txtLog").Visible);
+                Assert.Equal(height - 294, window.Height);
+                Assert.Equal("로그보기", Find<Button>(window, "btnLogHide").Text);
+
+                Click(window, "btnLogHide");
+                Assert.True(Find<TextBoxBase>(window, "txtLog").Visible);
+                Assert.Equal(height, window.Height);
+                Assert.Equal("로그숨기기", Find<Button>(window, "btnLogHide").Text);
+
+                Assert.NotEqual("", Log(window));
+                Click(window, "btnLogClear");
+                Assert.Equal("", Log(window));
+            });
+        }
+
+        [Fact]
+        public void Minimize_setting_starts_hidden()
+        {
+            AppFolder.ResetSettings("Broker.Minimize", "Y");
+            Sandbox.Run(() =>
+            {
+                var window = Open();
+
+                Assert.False(window.Visible);
+                Assert.False(window.ShowInTaskbar);
+            });
+        }
+    }
+}
