@@ -10,6 +10,7 @@ layout() {
   # settings the user changed stay as they are
   for f in NorvaTix.exe.config hiraiea.exe.config; do [ -f "$dir/$f" ] || cp src/bin/Debug/net48/$f "$dir/"; done
   find src/bin/Debug/net48 -maxdepth 1 -type f ! -name '*.exe.config' -exec cp {} "$dir/" \;
+  mkdir -p "$dir/server" && cp -r stubs/Server/bin/Debug/net48/. "$dir/server/"
   rm -f "$dir/data/std_vld_elmetro.db"; sqlite3 "$dir/data/std_vld_elmetro.db" < stubs/data/std_vld_elmetro.sql
   for n in user32 KAccessCSAPI AxELMETRO_C_Module; do gcc -shared -fPIC -O2 -o "$dir/lib$n.so" stubs/native/$n.c; done
   # the type libraries that NorvaTix.tlbCheck looks for: written after the dlls

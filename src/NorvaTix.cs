@@ -1143,7 +1143,9 @@ namespace Elmetro.Ef.Broker
                 var httputil = new HttpUtil();
                 httputil.SecurityType = HSecurityTypeEnum.NonTLS;
                 Response<DBNull> res = null;
-                tmpykiho = ConfigurationManager.AppSettings["Ykiho"];
+                // Read from the file: under Mono, ConfigurationManager keeps the value loaded at start
+                // and does not see what 환경설정 saved since.
+                tmpykiho = GetAppConfig("Ykiho");
                 ykiho = EncryptionUtil.DecryptStringFromBytes(tmpykiho);
 
                 if (txtIpAddress.Text.Equals(string.Empty))
