@@ -9,6 +9,7 @@ layout() {
   mkdir -p "$dir/data"
   # settings the user changed stay as they are
   for f in NorvaTix.exe.config hiraiea.exe.config; do [ -f "$dir/$f" ] || cp src/bin/Debug/net48/$f "$dir/"; done
+  cp stubs/Elmetro.Ef.Eform/bin/Debug/net48/Elmetro.Ef.Eform.dll "$dir/"
   find src/bin/Debug/net48 -maxdepth 1 -type f ! -name '*.exe.config' -exec cp {} "$dir/" \;
   mkdir -p "$dir/server" && cp -r stubs/Server/bin/Debug/net48/. "$dir/server/"
   rm -f "$dir/data/std_vld_elmetro.db"; sqlite3 "$dir/data/std_vld_elmetro.db" < stubs/data/std_vld_elmetro.sql

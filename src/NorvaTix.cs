@@ -568,7 +568,7 @@ namespace Elmetro.Ef.Broker
             //Llocalhost:9000/requestCreateDoc어떤 서비스에 대한 client의 요청인 지 판단
             HttpListenerRequest request = ctx.Request;
             string urlData = string.Empty;
-            if (request.RawUrl.LastIndexOf('/') == request.RawUrl.Length - 1)
+            if (request.RawUrl.Length > 1 && request.RawUrl.LastIndexOf('/') == request.RawUrl.Length - 1)
                 urlData = request.RawUrl.Substring(request.RawUrl.LastIndexOf('/', request.RawUrl.Length - 2) + 1);
             else
                 urlData = request.RawUrl.Substring(request.RawUrl.LastIndexOf('/') + 1);
@@ -675,10 +675,10 @@ namespace Elmetro.Ef.Broker
                             else
                                 httputil.Url = string.Format("{0}?{1}", GetRestUrl(urlData, ServerType), strdata);
 
-                            httputil.RequestDownload(ctx.Request.Headers.Get("Content-Type"), ctx.Response.OutputStream);
-
+                            // status and type must be set before the body starts: they go out with the headers
                             ctx.Response.StatusCode = 200;
                             ctx.Response.ContentType = "application/json";
+                            httputil.RequestDownload(ctx.Request.Headers.Get("Content-Type"), ctx.Response.OutputStream);
 
                             ctx.Response.Close();
                         }
@@ -703,10 +703,10 @@ namespace Elmetro.Ef.Broker
                                 httputil.Url = string.Format("{0}?{1}", GetFileUrl("EF", urlData), strdata);
                             
                             //Http Request
-                            httputil.RequestDownload(ctx.Request.Headers.Get("Content-Type"), ctx.Response.OutputStream);
-
                             ctx.Response.StatusCode = 200;
                             ctx.Response.ContentType = "application/json";
+                            httputil.RequestDownload(ctx.Request.Headers.Get("Content-Type"), ctx.Response.OutputStream);
+
                             ctx.Response.Close();
                         }
                         else if (urlData == "selectLinkUrl" || urlData == "selectSwVersion" || urlData == "selectStdFomList" || urlData == "efomNtfcList")
@@ -875,7 +875,7 @@ namespace Elmetro.Ef.Broker
                                             }
                                         }
 
-                                        ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin"));
+                                        ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin") ?? string.Empty);
                                         ctx.Response.AddHeader("Access-Control-Allow-Credentials", "true");
                                         ctx.Response.Headers.Set("Access-Control-Allow-Headers", "origin, x-requested-with, content-type, accept");
                                     ctx.Response.StatusCode = 200;
@@ -937,7 +937,7 @@ namespace Elmetro.Ef.Broker
                                 
                                 responseMsg = (string)service.InvokeMethod(urlData, new Object[] { dict });
 
-                                ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin"));
+                                ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin") ?? string.Empty);
                                 ctx.Response.AddHeader("Access-Control-Allow-Credentials", "true");
                                 ctx.Response.Headers.Set("Access-Control-Allow-Headers", "origin, x-requested-with, content-type, accept");
                                 ctx.Response.StatusCode = 200;
@@ -963,7 +963,7 @@ namespace Elmetro.Ef.Broker
 
                                     responseMsg = httputil.Request(HHttpRequestMethodEnum.POST, HContentTypeEnum.ApplicationJson, param.ToString());
 
-                                    ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin"));
+                                    ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin") ?? string.Empty);
                                     ctx.Response.AddHeader("Access-Control-Allow-Credentials", "true");
                                     ctx.Response.Headers.Set("Access-Control-Allow-Headers", "origin, x-requested-with, content-type, accept");
                                     ctx.Response.StatusCode = 200;
@@ -1010,7 +1010,7 @@ namespace Elmetro.Ef.Broker
                                     responseMsg = response.ToJson();
                                 }
                             
-                                ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin"));
+                                ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin") ?? string.Empty);
                                 ctx.Response.AddHeader("Access-Control-Allow-Credentials", "true");
                                 ctx.Response.Headers.Set("Access-Control-Allow-Headers", "origin, x-requested-with, content-type, accept");
                                 ctx.Response.StatusCode = 200;
@@ -1125,6 +1125,7 @@ namespace Elmetro.Ef.Broker
                 _logUtil.SaveErrorLog("selectStdFomList(response): " + strRes.Replace("\\", ""), logger, "DEBUG");
 
                 stdFomList = strRes.Replace("\\", "");
+                DocService.DynamicMenu = stdFomList;
                 var ret = JsonConvert.DeserializeObject<JsonResponse>(stdFomList);
 
                 JObject jo = JObject.Parse(stdFomList);

@@ -333,6 +333,7 @@ namespace ElmetroServer
             return new JObject
             {
                 ["result"] = true, ["errorCode"] = "", ["errorMessage"] = "",
+                ["apndData"] = request.SelectToken("elements.APND_DATA_NO"),
                 ["ListData"] = new JArray(form["items"].Select(i => new JObject { ["url"] = form["url"], ["formCd"] = formCd, ["itemCd"] = i["itemCd"], ["itemNm"] = i["itemNm"] }))
             };
         }

@@ -49,6 +49,16 @@ namespace NorvaTix.Tests
                 {
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
+                        Button stop = form.Controls.Find("btnServerStop", true).OfType<Button>().FirstOrDefault();
+                        if (stop != null && stop.Enabled)
+                        {
+                            stop.PerformClick();
+                            for (int i = 0; i < 200 && stop.Enabled; i++)
+                            {
+                                Application.DoEvents();
+                                System.Threading.Thread.Sleep(10);
+                            }
+                        }
                         (form as Elmetro.Ef.Broker.NorvaTix)?.ni.Dispose();
                         form.Dispose();
                     }

@@ -779,7 +779,10 @@ namespace Elmetro.Ef.Broker.Contract.Impl
         public bool GetStdVldData(ref DataSet dsData, ref string strErrMsg)
         {
             if (!messageUtil.HasFreeData)
+            {
+                messageUtil.GetStdVldData();
                 messageUtil.GetFreeData();
+            }
 
             dsData    = messageUtil.DsData;
             strErrMsg = messageUtil.StrErrMsg;
