@@ -3,10 +3,11 @@
 # under Mono (under Xvfb when there is no display); builds first when the sources changed.
 #   ./run.sh [RELEASE_FOLDER]    (the folder whose releases.json the server offers as updates)
 set -euo pipefail
+release=${1:+$(realpath -m "$1")}
 cd "$(dirname "$0")"
 [ -f app/NorvaTix.exe ] && [ -z "$(find src stubs -newer app/NorvaTix.exe -type f -print -quit)" ] || ./build.sh app
 cd app
-mono server/ElmetroServer.exe 9080 ${1:+"$(realpath "$1")"} &
+mono server/ElmetroServer.exe 9080 ${release:+"$release"} &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
 run=(env MONO_IOMAP=all mono NorvaTix.exe)

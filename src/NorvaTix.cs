@@ -1382,7 +1382,8 @@ namespace Elmetro.Ef.Broker
             {
                 System.Threading.Thread.Sleep(200);
                 //arg update로 업데이트 진행할 것을 명시
-                Process.Start(string.Format(@"{0}\{1}", currentPath, programName), arg);
+                // Mono starts no program from a path with '\' (MONO_IOMAP does not cover it)
+                Process.Start(Path.Combine(currentPath, programName), arg);
             }
             catch (System.ComponentModel.Win32Exception)
             {
@@ -2130,6 +2131,8 @@ namespace Elmetro.Ef.Broker
 
                 do
                 {
+                    // the download's continuations run on this (UI) thread under Mono
+                    Application.DoEvents();
                 }
                 while (client.IsBusy);
                 SetValueBySectionNameAndKeyAgent("appSettings", "Elmetro.Ef.Agent.Update", compo_ver);

@@ -1,4 +1,5 @@
-using System.Configuration;
+using System;
+using System.Reflection;
 using System.Linq;
 using System.Net.Sockets;
 using System.Windows.Forms;
@@ -35,6 +36,24 @@ namespace NorvaTix.Tests
         {
             Find<Button>(form, name).PerformClick();
             Application.DoEvents();
+        }
+
+        /// <summary>Answers each message box the window opens from now on; returns how many it answered.</summary>
+        internal static Func<int> AnswerMessageBoxes(DialogResult answer)
+        {
+            int answered = 0;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None);
+                if (box != null)
+                {
+                    answered++;
+                    box.DialogResult = answer;
+                }
+            };
+            timer.Start();
+            return () => answered;
         }
 
         internal static string Log(Form window)
@@ -116,6 +135,23 @@ namespace NorvaTix.Tests
                 Assert.NotEqual("", Log(window));
                 Click(window, "btnLogClear");
                 Assert.Equal("", Log(window));
+            });
+        }
+
+        [Fact]
+        public void Window_hides_when_closing_is_declined_and_the_tray_shows_it()
+        {
+            Sandbox.Run(() =>
+            {
+                var window = Open();
+                MethodInfo raise(string name) => typeof(System.Windows.Forms.Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                Func<int> answered = AnswerMessageBoxes(DialogResult.No);
+                raise("OnMouseClick").Invoke(Find<PictureBox>(window, "btnClose"), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                Assert.Equal(1, answered());
+                Assert.False(window.Visible);
+
+                typeof(Elmetro.Ef.Broker.NorvaTix).GetMethod("ni_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { window.ni, EventArgs.Empty });
+                Assert.True(window.Visible);
             });
         }
 
