@@ -18,6 +18,12 @@ namespace NorvaTix.Tests
         private static Process server;
         private static string serverRelease;
 
+        static StandIn()
+        {
+            // the tests run in xunit's own AppDomain: its unload is the end of the run
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => Stop();
+        }
+
         public static void Start(string releaseFolder = null)
         {
             if (server != null && !server.HasExited && serverRelease == releaseFolder)
@@ -26,10 +32,13 @@ namespace NorvaTix.Tests
             server = Process.Start(new ProcessStartInfo("mono", "server/ElmetroServer.exe 9080" + (releaseFolder == null ? "" : " \"" + releaseFolder + "\""))
             {
                 WorkingDirectory = AppFolder.Path,
-                UseShellExecute = false
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
             });
+            server.BeginOutputReadLine();
+            server.BeginErrorReadLine();
             serverRelease = releaseFolder;
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => Stop();
             for (int i = 0; i < 100; i++)
             {
                 try
