@@ -34,13 +34,7 @@ namespace Elmetro.Ef.Broker.Util
 
         public DataTable ExecuteReader(string sql)
         {
-            DataTable dt = new DataTable();
-            using (SQLiteConnection connection = Open())
-            using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(sql, connection))
-            {
-                adapter.Fill(dt);
-            }
-            return dt;
+            return ExecuteReaders(sql).Tables[0];
         }
     }
 }

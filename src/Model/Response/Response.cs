@@ -42,18 +42,7 @@ namespace Elmetro.Ef.Broker.Model.Response
     /// <summary>
     /// 문서서버 응답(단건)
     /// </summary>
-    public class DocSingleResponse<T>
+    public class DocSingleResponse<T> : DocResponse<T>
     {
-        [JsonProperty(PropertyName = "result")]
-        public bool Result { get; set; }
-
-        [JsonProperty(PropertyName = "errorCode")]
-        public string ErrorCode { get; set; }
-
-        [JsonProperty(PropertyName = "errorMessage")]
-        public string ErrorMessage { get; set; }
-
-        [JsonProperty(PropertyName = "data")]
-        public T Data { get; set; }
     }
 }
