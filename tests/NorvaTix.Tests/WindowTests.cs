@@ -156,6 +156,18 @@ namespace NorvaTix.Tests
         }
 
         [Fact]
+        public void Tray_menu_exit_closes_the_program()
+        {
+            Sandbox.Run(() =>
+            {
+                var window = Open();
+                window.ni.ContextMenuStrip.Items[0].PerformClick();
+                Application.DoEvents();
+                Assert.Empty(Application.OpenForms);
+            });
+        }
+
+        [Fact]
         public void Minimize_setting_starts_hidden()
         {
             AppFolder.ResetSettings("Broker.Minimize", "Y");
