@@ -79,8 +79,9 @@ namespace NorvaTix.Tests
         }
 
         [Fact]
-        public void Settings_save_the_institution_code_encrypted()
+        public void Settings_save_the_institution_code_encrypted_and_the_start_uses_it()
         {
+            StandIn.Start();
             Sandbox.Run(() =>
             {
                 var window = Open();
@@ -93,6 +94,9 @@ namespace NorvaTix.Tests
                 Click(config, "btnSave");
 
                 Assert.Null(Application.OpenForms["ConfigForm"]);
+
+                Click(window, "btnServerStart");
+                Assert.True(Find<Button>(window, "btnServerStop").Enabled, Log(window));
             });
             string stored = Elmetro.Ef.Broker.Contract.PublicTokenService.GetAppConfig("Ykiho", AppFolder.File("NorvaTix.exe.config"));
             Assert.NotEqual("12345678", stored);
