@@ -14,6 +14,8 @@ layout() {
   mkdir -p "$dir/server" && cp -r stubs/Server/bin/Debug/net48/. "$dir/server/"
   # a release folder that offers a newer updater (AU): ./run.sh app/server/update-release
   mkdir -p "$dir/server/update-release" && cp stubs/ElmetroAgentUpdate/bin/Debug/net48/{ElmetroAgentUpdate.exe,releases.json} "$dir/server/update-release/"
+  # the browser that DocService.WebViewer opens: BROWSER="mono $dir/browser/Browser.exe"
+  mkdir -p "$dir/browser" && cp stubs/Browser/bin/Debug/net48/Browser.exe "$dir/browser/"
   rm -f "$dir/data/std_vld_elmetro.db"; sqlite3 "$dir/data/std_vld_elmetro.db" < stubs/data/std_vld_elmetro.sql
   for n in user32 KAccessCSAPI AxELMETRO_C_Module; do gcc -shared -fPIC -O2 -o "$dir/lib$n.so" stubs/native/$n.c; done
   # the type libraries that NorvaTix.tlbCheck looks for: written after the dlls

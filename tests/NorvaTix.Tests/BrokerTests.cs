@@ -185,6 +185,19 @@ namespace NorvaTix.Tests
         }
 
         [Fact]
+        public void WebViewer_opens_the_document_server_page_in_the_browser()
+        {
+            string log = AppFolder.File(Path.Combine("browser", "Browser.log"));
+            File.Delete(log);
+            Environment.SetEnvironmentVariable("BROWSER", "mono " + AppFolder.File(Path.Combine("browser", "Browser.exe")));
+            Sandbox.Run(() => new DocService().WebViewer("EF0101"));
+
+            for (int i = 0; i < 300 && !File.Exists(log); i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.Contains("http://127.0.0.1:9080/efweb/page/EF0101.html 200", File.ReadAllText(log));
+        }
+
+        [Fact]
         public void DynamicMcService_uploads_the_attached_file_before_the_request()
         {
             StandIn.Start();

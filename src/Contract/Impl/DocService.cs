@@ -1179,6 +1179,12 @@ namespace Elmetro.Ef.Broker.Contract.Impl
             {
                 StartInfo = { FileName = webViewer }
             };
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                // Mono's shell execute opens no URL (mono/mono#19836): the desktop's opener does
+                process.StartInfo.FileName = "xdg-open";
+                process.StartInfo.Arguments = "\"" + webViewer + "\"";
+            }
             process.Start();
         }
 
