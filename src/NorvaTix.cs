@@ -154,6 +154,8 @@ namespace Elmetro.Ef.Broker
         public NorvaTix(Common SYS) : base(SYS) {
             InitializeComponent();
             InitBinding();
+            // before the window exists: under Mono a later change recreates the window and raises Load again
+            ShowInTaskbar = !"Y".Equals(ConfigurationManager.AppSettings["Broker.Minimize"]);
 
             ni = new NotifyIcon();
             ni.Icon = Resources.Elmetro_Broker2;
@@ -1577,6 +1579,8 @@ namespace Elmetro.Ef.Broker
         /// <param name="e"></param>
         private void WebSocket_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again when the window is recreated (ShowInTaskbar from the tray): load once
+            if (RecreatingHandle) return;
             //Window 타이틀 삭제
             WindowStyle style = (WindowStyle)GetWindowLong(this.Handle, GWL_STYLE);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Reflection;
 using System.Linq;
 using System.Net.Sockets;
@@ -59,6 +60,18 @@ namespace NorvaTix.Tests
         internal static string Log(Form window)
         {
             return Find<TextBoxBase>(window, "txtLog").Text;
+        }
+
+        internal static void DoubleClickTray(Elmetro.Ef.Broker.NorvaTix window)
+        {
+            typeof(Elmetro.Ef.Broker.NorvaTix).GetMethod("ni_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { window.ni, EventArgs.Empty });
+        }
+
+        /// <summary>The windows of that name that the X server shows, as xdotool lists them; "" for none.</summary>
+        internal static string OnScreen(string name)
+        {
+            Process xdotool = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"" + name + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            return xdotool.StandardOutput.ReadToEnd();
         }
 
         [Fact]
@@ -154,7 +167,7 @@ namespace NorvaTix.Tests
                 Assert.Equal(1, answered());
                 Assert.False(window.Visible);
 
-                typeof(Elmetro.Ef.Broker.NorvaTix).GetMethod("ni_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { window.ni, EventArgs.Empty });
+                DoubleClickTray(window);
                 Assert.True(window.Visible);
             });
         }
@@ -172,15 +185,26 @@ namespace NorvaTix.Tests
         }
 
         [Fact]
-        public void Minimize_setting_starts_hidden()
+        public void Minimize_and_ReStartToken_start_hidden_with_one_broker_and_the_tray_shows_the_window()
         {
-            AppFolder.ResetSettings("Broker.Minimize", "Y");
+            StandIn.Start();
+            AppFolder.ResetSettings("Ykiho", EncryptionUtil.EncryptStringToBytes(BrokerTests.Ykiho), "Broker.Minimize", "Y", "Broker.ReStartToken", "Y");
             Sandbox.Run(() =>
             {
                 var window = Open();
+                Action settleAndCallTwice = () =>
+                {
+                    StandIn.Pump(() => { System.Threading.Thread.Sleep(1000); return 0; });
+                    for (int i = 0; i < 2; i++)
+                        Assert.True((bool)BrokerTests.Call("selectDocList", "ykiho=12345678&currentPage=1&recordCountPerPage=10")["result"]);
+                };
+                settleAndCallTwice();
+                Assert.Equal("", OnScreen(window.Text));
 
-                Assert.False(window.Visible);
-                Assert.False(window.ShowInTaskbar);
+                DoubleClickTray(window);
+                settleAndCallTwice();
+                Assert.True(window.Visible);
+                Assert.NotEqual("", OnScreen(window.Text));
             });
         }
     }
