@@ -67,11 +67,11 @@ namespace NorvaTix.Tests
             typeof(Elmetro.Ef.Broker.NorvaTix).GetMethod("ni_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { window.ni, EventArgs.Empty });
         }
 
-        /// <summary>The windows of that name that the X server shows, as xdotool lists them; "" for none.</summary>
-        internal static string OnScreen(string name)
+        /// <summary>The ids of the windows of that name that the X server shows, as xdotool lists them.</summary>
+        internal static string[] OnScreen(string name)
         {
             Process xdotool = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"" + name + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            return xdotool.StandardOutput.ReadToEnd();
+            return xdotool.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         [Fact]
@@ -191,6 +191,8 @@ namespace NorvaTix.Tests
             AppFolder.ResetSettings("Ykiho", EncryptionUtil.EncryptStringToBytes(BrokerTests.Ykiho), "Broker.Minimize", "Y", "Broker.ReStartToken", "Y");
             Sandbox.Run(() =>
             {
+                // windows of earlier tests in this run can still be mapped on the X server: count only new ones
+                string[] before = OnScreen("ELMETRO e-Form Broker");
                 var window = Open();
                 Action settleAndCallTwice = () =>
                 {
@@ -199,12 +201,12 @@ namespace NorvaTix.Tests
                         Assert.True((bool)BrokerTests.Call("selectDocList", "ykiho=12345678&currentPage=1&recordCountPerPage=10")["result"]);
                 };
                 settleAndCallTwice();
-                Assert.Equal("", OnScreen(window.Text));
+                Assert.Empty(OnScreen(window.Text).Except(before));
 
                 DoubleClickTray(window);
                 settleAndCallTwice();
                 Assert.True(window.Visible);
-                Assert.NotEqual("", OnScreen(window.Text));
+                Assert.NotEmpty(OnScreen(window.Text).Except(before));
             });
         }
     }
