@@ -562,12 +562,12 @@ namespace Elmetro.Ef.Broker.Control
 
         /// <summary>
         /// Opens the file on every call, so edits made through XmlDocument are seen without a
-        /// refresh. Returns an empty string when the key is absent.
+        /// refresh. Returns null when the key is absent, so that LoadSystemProperties adds it.
         /// </summary>
         public string GetAppConfig(string key, string configfile)
         {
             var conf = Openconfigurtion(configfile);
-            string strReturn = string.Empty;
+            string strReturn = null;
             if (conf.AppSettings.Settings.AllKeys.Contains(key))
             {
                 strReturn = conf.AppSettings.Settings[key].Value;

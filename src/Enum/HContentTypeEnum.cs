@@ -22,7 +22,7 @@ namespace Elmetro.Ef.Broker.Enum
         /// <summary>
         /// This member's string value is sent as the content type as it stands.
         /// </summary>
-        [EnumStringValue("plain/text")]
+        [EnumStringValue("text/plain")]
         PlainText
     }
 }

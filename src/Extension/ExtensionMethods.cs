@@ -28,11 +28,14 @@ namespace Elmetro.Ef.Broker.Extension
                 _logUtil = System.Runtime.Serialization.FormatterServices.GetSafeUninitializedObject(typeof(LogUtil)) as LogUtil;
 
                 // A relative path is resolved against the process's current directory, not the
-                // executable's folder. Any failure here is swallowed and leaves _assembly null.
+                // executable's folder. A failure is logged and leaves _assembly null.
                 _assembly = Assembly.LoadFrom("Elmetro.Ef.Eform.dll");
 
             }
-            catch { }
+            catch (Exception e)
+            {
+                _logUtil?.SaveErrorLog(e.Message, logger, "ERROR");
+            }
         }
 
         /// <summary>

@@ -218,7 +218,7 @@ namespace Elmetro.Ef.Broker.Util
                 HttpRequest.ContentType = string.Format("{0};charset=UTF-8", contentType.ToStringValue());
 
                 HttpRequest.Accept = "*/*";
-                HttpRequest.Headers["Accept-Languge"] = "ko-KR";
+                HttpRequest.Headers["Accept-Language"] = "ko-KR";
                 HttpRequest.Headers["Pragma"] = "no-cache";
                 HttpRequest.Headers["IP_ADDRESS"] = GetIpaddress();
 
@@ -293,7 +293,7 @@ namespace Elmetro.Ef.Broker.Util
                 HttpRequest.ContentType = contentType;
 
                 HttpRequest.Accept = "*/*";
-                HttpRequest.Headers["Accept-Languge"] = "ko-KR";
+                HttpRequest.Headers["Accept-Language"] = "ko-KR";
                 HttpRequest.Headers["Pragma"] = "no-cache";
                 HttpRequest.Headers["IP_ADDRESS"] = GetIpaddress();
 
@@ -402,7 +402,7 @@ namespace Elmetro.Ef.Broker.Util
                 HttpRequest = (HttpWebRequest)WebRequest.Create(url);
                 _logUtil.SaveErrorLog(TimeLogUtil.SetLog("[after create http request]"), logger, "DEBUG");
 
-                HttpRequest.Method = HHttpRequestMethodEnum.POST.ToStringValue();
+                HttpRequest.Method = method.ToStringValue();
 
                 HttpRequest.Accept = "text/html,application/xhtml+xml,application/xml,application/json;q=0.9,*;q=0.8";
                 HttpRequest.AllowAutoRedirect = false;
@@ -415,7 +415,7 @@ namespace Elmetro.Ef.Broker.Util
                 _logUtil.SaveErrorLog(TimeLogUtil.SetLog("[Before Setbody ]"), logger, "DEBUG");
                 if (method == HHttpRequestMethodEnum.POST || method == HHttpRequestMethodEnum.PUT)
                 {
-                    SetBodybytes(message, compress);
+                    SetBodybytes(message ?? new byte[0], compress);
                 }
 
                 _logUtil.SaveErrorLog(TimeLogUtil.SetLog("Send Http Request"), logger, "DEBUG");

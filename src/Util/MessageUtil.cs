@@ -196,6 +196,8 @@ namespace Elmetro.Ef.Broker.Util
                                     }
 
                                     // 메세지 오버라이드
+                                    // Keyed on the code columns, so the merge replaces a standard row with the provider's row of the same code.
+                                    _dsData.Tables[ 1 ].PrimaryKey = new[] { _dsData.Tables[ 1 ].Columns[ "COMM_TY_CD" ], _dsData.Tables[ 1 ].Columns[ "COMM_CD" ] };
                                     _dsData.Tables[ 1 ].Merge( dtCommTable );
                                 }
                             }

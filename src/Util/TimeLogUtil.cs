@@ -11,7 +11,8 @@ namespace Elmetro.Ef.Broker.Util
         {
             get
             {
-                return string.Format( "{0:00}:{1:00}:{2:00}.{3:00}" , DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second, DateTime.Now.Millisecond ) ;
+                DateTime now = DateTime.Now;
+                return string.Format( "{0:00}:{1:00}:{2:00}.{3:000}" , now.Hour, now.Minute, now.Second, now.Millisecond ) ;
             }
         }
 
@@ -22,18 +23,20 @@ namespace Elmetro.Ef.Broker.Util
         {
             get
             {
-                return string.Format( "{0:00}-{1:00}-{2:00}" , DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day ) ;
+                DateTime now = DateTime.Now;
+                return string.Format( "{0:00}-{1:00}-{2:00}" , now.Year, now.Month, now.Day ) ;
             }
         }
 
         /// <summary>
-        /// The argument names a log file for the current day under the root of the current drive.
+        /// Opens in Notepad the log file for the current day that the argument names, under the root
+        /// of the current drive.
         /// </summary>
         public static void GetLog()
         {
             Process proc = new Process( )
             {
-                StartInfo = { Arguments = @"\Log_" + gYMNTime + ".txt" }
+                StartInfo = { FileName = "notepad.exe", Arguments = @"\Log_" + gYMNTime + ".txt" }
             };
             proc.Start( );
         }

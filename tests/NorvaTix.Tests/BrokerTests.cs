@@ -63,22 +63,33 @@ namespace NorvaTix.Tests
         }
 
         [Fact]
-        public void CreateDoc_submits_a_valid_form_and_refuses_a_missing_required_item()
+        public void CreateDoc_submits_a_valid_form_and_refuses_a_missing_required_item_in_the_providers_words()
         {
-            Sandbox.Run(() =>
+            // the provider's own database (data/<ykiho>.db) overrides a standard message
+            string provider = AppFolder.File("data/" + Ykiho + ".db");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("sqlite3", provider + " \"CREATE TABLE TBL_COMM_ELMETRO (COMM_TY_CD TEXT, COMM_CD TEXT, COMM_CD_NM TEXT);"
+                + " INSERT INTO TBL_COMM_ELMETRO VALUES ('MSG_CD', 'error.agent.required', '{0}({1})을 입력하세요.');\"") { UseShellExecute = false }).WaitForExit();
+            try
             {
-                StartBroker();
-                JObject created = Call("createDoc", "jsonData=" + Uri.EscapeDataString(Form));
-                Assert.True((bool)created["result"], created.ToString());
-                string docNo = (string)created["data"]["docNo"];
+                Sandbox.Run(() =>
+                {
+                    StartBroker();
+                    JObject created = Call("createDoc", "jsonData=" + Uri.EscapeDataString(Form));
+                    Assert.True((bool)created["result"], created.ToString());
+                    string docNo = (string)created["data"]["docNo"];
 
-                JObject list = Call("selectDocList", "ykiho=12345678&smitYn=Y&currentPage=1&recordCountPerPage=100");
-                Assert.Equal("SMIT", (string)list["data"].Single(d => (string)d["docNo"] == docNo)["stat"]);
+                    JObject list = Call("selectDocList", "ykiho=12345678&smitYn=Y&currentPage=1&recordCountPerPage=100");
+                    Assert.Equal("SMIT", (string)list["data"].Single(d => (string)d["docNo"] == docNo)["stat"]);
 
-                JObject refused = Call("createDoc", "jsonData=" + Uri.EscapeDataString(Form.Replace("\"PAT_NM\":\"홍길동\",", "")));
-                Assert.Equal("error.agent.validation", (string)refused["ErrorCode"]);
-                Assert.Contains("환자성명(PAT_NM)", (string)refused["ErrorMessage"]);
-            });
+                    JObject refused = Call("createDoc", "jsonData=" + Uri.EscapeDataString(Form.Replace("\"PAT_NM\":\"홍길동\",", "")));
+                    Assert.Equal("error.agent.validation", (string)refused["ErrorCode"]);
+                    Assert.StartsWith("환자성명(PAT_NM)을 입력하세요.", (string)refused["ErrorMessage"]);
+                });
+            }
+            finally
+            {
+                File.Delete(provider);
+            }
         }
 
         [Fact]

@@ -43,6 +43,25 @@ namespace NorvaTix.Tests
         }
 
         [Fact]
+        public void HttpUtil_sends_plain_text_as_text_plain()
+        {
+            System.Net.HttpListener server = new System.Net.HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:9081/");
+            server.Start();
+            try
+            {
+                var asked = server.GetContextAsync();
+                asked.ContinueWith(c => c.Result.Response.Close());
+                new HttpUtil { Url = "http://127.0.0.1:9081/emrmgr/selectDoc", SecurityType = HSecurityTypeEnum.NonTLS }.Request(HHttpRequestMethodEnum.POST, HContentTypeEnum.PlainText, "docNo=D000000001");
+                Assert.Equal("text/plain;charset=UTF-8", asked.Result.Request.ContentType);
+            }
+            finally
+            {
+                server.Close();
+            }
+        }
+
+        [Fact]
         public void MessageUtil_loads_todays_rules_and_formats_messages()
         {
             MessageUtil messages = new MessageUtil();
