@@ -1124,9 +1124,9 @@ namespace Elmetro.Ef.Broker
                 strRes = httputil.Request(HHttpRequestMethodEnum.POST, HContentTypeEnum.ApplicationJson);
 
                 _logUtil.SaveErrorLog("selectStdFomList(request): " , logger, "DEBUG");
-                _logUtil.SaveErrorLog("selectStdFomList(response): " + strRes.Replace("\\", ""), logger, "DEBUG");
+                _logUtil.SaveErrorLog("selectStdFomList(response): " + strRes.Replace("\\/", "/"), logger, "DEBUG");
 
-                stdFomList = strRes.Replace("\\", "");
+                stdFomList = strRes.Replace("\\/", "/");
                 DocService.DynamicMenu = stdFomList;
                 var ret = JsonConvert.DeserializeObject<JsonResponse>(stdFomList);
 
@@ -2015,6 +2015,7 @@ namespace Elmetro.Ef.Broker
                     string servurl = GetSsoUrl();
                     if (String.IsNullOrEmpty(servurl))
                     {   
+                        bExec = false;
                         return String.Empty;
                     }
 
@@ -2048,6 +2049,8 @@ namespace Elmetro.Ef.Broker
             catch (Exception ex)
             {
                 string error = ex.ToString();
+                // no browser was opened: the next call may try again
+                bExec = false;
                 _logUtil.SaveErrorLog("SsoBrowser : " + error, logger, "ERROR");
             }
             return string.Empty;

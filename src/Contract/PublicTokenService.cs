@@ -108,6 +108,7 @@ namespace Elmetro.Ef.Broker.Contract
                     //ssoUrl 이 "" 일 경우 sso 다이렉트 연결임으로 SSO브라우저 띄우지 않고 return "" 한다.
                     if (string.IsNullOrEmpty(ssoUrl))
                     {
+                        bExec = false;
                         return string.Empty;
                     }
 
@@ -141,6 +142,8 @@ namespace Elmetro.Ef.Broker.Contract
             catch (System.Exception ex)
             {
                 string message = ex.ToString();
+                // no browser was opened: the next call may try again
+                bExec = false;
                 _logUtil.SaveErrorLog("SsoBrowser : " + message, logger, "ERROR");
                 return string.Empty;
             }

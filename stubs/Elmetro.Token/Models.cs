@@ -25,6 +25,7 @@ namespace Elmetro.Token.Model
     {
         public bool Success { get; set; }
         public string ErrorCd { get; set; }
+        public string ErrorMessage { get; set; }
         public string UserId { get; set; }
         public string AuthenticationTokenIdentifier { get; set; }
         public string AuthenticationTokenVerifier { get; set; }

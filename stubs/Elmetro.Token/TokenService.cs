@@ -69,7 +69,7 @@ namespace Elmetro.Token.Service
         public RequestHeader GetRequestHeader(AuthToken token)
         {
             if (token == null || !token.Success || token.Revoked)
-                return new RequestHeader { Success = false, ErrorCd = "Token_Error" };
+                return new RequestHeader { Success = false, ErrorCd = "Token_Error", ErrorMessage = "인증 토큰이 없거나 폐기되었습니다." };
             string timestamp = GetTimeStamp();
             using (HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes(token.TokenVerifier)))
             {

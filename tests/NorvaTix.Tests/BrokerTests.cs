@@ -276,6 +276,32 @@ namespace NorvaTix.Tests
         }
 
         [Fact]
+        public void The_SSO_page_is_opened_again_after_an_attempt_that_failed()
+        {
+            StandIn.Stop();
+            Sandbox.Run(() =>
+            {
+                Elmetro.Ef.Broker.Contract.PublicTokenService.SsoBrowser("signed", Ykiho);   // no SSO page to open
+
+                HttpListener page = new HttpListener();
+                page.Prefixes.Add("http://127.0.0.1:9080/efweb/kcase/");
+                page.Start();
+                try
+                {
+                    var opened = page.GetContextAsync();
+                    opened.ContinueWith(c => c.Result.Response.Close());
+                    Elmetro.Ef.Broker.Contract.PublicTokenService.SsoBrowser("signed", Ykiho);
+                    Assert.True(opened.Wait(5000), "the SSO page was not opened");
+                    Assert.Equal("/efweb/kcase/agentMakeToken.jsp", opened.Result.Request.Url.AbsolutePath);
+                }
+                finally
+                {
+                    page.Close();
+                }
+            });
+        }
+
+        [Fact]
         public void Compressed_document_bodies_are_base64_gzip_of_the_json()
         {
             string packed = HttpUtil.Compression(Form);

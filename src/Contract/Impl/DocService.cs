@@ -205,7 +205,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl
                     }
 		        }
 	        }
-            else if(PublicTokenService._publicToken != null && Convert.ToInt64(PublicTokenService._publicToken.ExpiredDate) + 100000 > Convert.ToInt64(_tokenService.GetTimeStamp()))
+            else if(PublicTokenService._publicToken != null && Convert.ToInt64(PublicTokenService._publicToken.ExpiredDate) - 100000 < Convert.ToInt64(_tokenService.GetTimeStamp()))
             {
                 _resp = UpdateToken();
 
@@ -241,7 +241,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl
 	    		{
                     _resp.Success = false;
                     _resp.ErrorCode = _requestHeader.ErrorCd;
-                    _resp.ErrorMessage = _resp.ErrorMessage;
+                    _resp.ErrorMessage = _requestHeader.ErrorMessage;
 		            return _resp;
 		        }
 	    	}
@@ -265,7 +265,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl
 	            	throw new Exception(string.Format(_resp.ErrorMessage));
 	            }
 	        }
-            else if (PublicTokenService._publicToken != null && Convert.ToInt64(PublicTokenService._publicToken.ExpiredDate) + 100000 > Convert.ToInt64(_tokenService.GetTimeStamp()))
+            else if (PublicTokenService._publicToken != null && Convert.ToInt64(PublicTokenService._publicToken.ExpiredDate) - 100000 < Convert.ToInt64(_tokenService.GetTimeStamp()))
             {
                 HResp _resp = UpdateToken();
 
@@ -1186,6 +1186,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl
                 process.StartInfo.Arguments = "\"" + webViewer + "\"";
             }
             process.Start();
+            process.Dispose();
         }
 
         public string selectRvStdInqList(string openStDt, string openEdDt, string subject, string gubun1, string gubun2, string sysTpCd, string currentPage, string recordCountPerPage)
@@ -1371,7 +1372,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl
 
                 if (!string.IsNullOrEmpty(reqDataNo))
                 {
-                    Regex regex = new Regex(@"^([0-9]{19}|-)");
+                    Regex regex = new Regex(@"^([0-9]{19}|-)$");
                     if (!regex.IsMatch(reqDataNo))
                     {
                         return JsonConvert.SerializeObject(new DocSingleResponse<DBNull>() { Result = false, ErrorCode = "error.agent.invalidReqDataNo" });
@@ -1700,7 +1701,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl
                         string strfilter = String.Format("menuUrlAddr is not null and biztxt = {0}", "'" + (biztxt ?? "").Replace("'", "''") + "'");
                         drArray = dt.Select(strfilter);
                     }
-                    returnJson = drArray.CopyToDataTable().DefaultView.ToTable(false, "menuId", "biztxt", "menunm");
+                    returnJson = (drArray.Length > 0 ? drArray.CopyToDataTable() : dt.Clone()).DefaultView.ToTable(false, "menuId", "biztxt", "menunm");
 
                 }
                 JObject result = new JObject();

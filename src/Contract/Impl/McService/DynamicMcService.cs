@@ -122,7 +122,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl.McService
                     return hr;
                 }
             }
-            else if (PublicTokenService._publicToken != null && (Convert.ToInt64(PublicTokenService._publicToken.ExpiredDate) + 100000) > Convert.ToInt64(_tokenService.GetTimeStamp()))
+            else if (PublicTokenService._publicToken != null && (Convert.ToInt64(PublicTokenService._publicToken.ExpiredDate) - 100000) < Convert.ToInt64(_tokenService.GetTimeStamp()))
             {
                 hr = UpdateToken();
                 if (!hr.Success)
@@ -162,7 +162,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl.McService
                 {
                     hr.Success = false;
                     hr.ErrorCode = publicTokenHearder.ErrorCd;
-                    hr.ErrorMessage = hr.ErrorMessage;
+                    hr.ErrorMessage = publicTokenHearder.ErrorMessage;
                 }
             }
             catch (System.Exception ex)
@@ -185,7 +185,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl.McService
                     throw new System.Exception(String.Format(r.ErrorMessage));
                 }         
             }
-            else if (PublicTokenService._publicToken != null && (Convert.ToInt64(PublicTokenService._publicToken.ExpiredDate) + 100000) > Convert.ToInt64(_tokenService.GetTimeStamp()))
+            else if (PublicTokenService._publicToken != null && (Convert.ToInt64(PublicTokenService._publicToken.ExpiredDate) - 100000) < Convert.ToInt64(_tokenService.GetTimeStamp()))
             {
                 HResp r = UpdateToken();
                 if (!r.Success)
@@ -376,7 +376,7 @@ namespace Elmetro.Ef.Broker.Contract.Impl.McService
             String strResponse = httpUtil.Request(HHttpRequestMethodEnum.POST, HContentTypeEnum.ApplicationJson, json);
             
             _logUtil.SaveErrorLog("requestData(response): " + strResponse, logger, "DEBUG");
-            strResponse = strResponse.Replace("\\","");
+            strResponse = strResponse.Replace("\\/", "/");
             JObject jObjTemp = JObject.Parse(strResponse);
             
             if (jObjTemp["result"].ToString() == "False")
