@@ -558,6 +558,20 @@ namespace Elmetro.Ef.Broker
         }
         #endregion
         #region HTTP request 요청분기 처리(ProcessMessage)
+        /// <summary>
+        /// The request's Origin when it is the document server's, whose pages call the broker;
+        /// otherwise empty, so that a page of any other site cannot read the answer.
+        /// </summary>
+        private string AllowedOrigin(HttpListenerRequest request)
+        {
+            Uri origin;
+            Uri docServer = new Uri(GetDocRestUrl(string.Empty));
+            if (!Uri.TryCreate(request.Headers.Get("Origin"), UriKind.Absolute, out origin)
+                || Uri.Compare(origin, docServer, UriComponents.SchemeAndServer, UriFormat.Unescaped, StringComparison.OrdinalIgnoreCase) != 0)
+                return string.Empty;
+            return request.Headers.Get("Origin");
+        }
+
         private async void ProcessMessage(object obj)
         {
             string responseMsg = string.Empty;
@@ -597,6 +611,7 @@ namespace Elmetro.Ef.Broker
                 //비정상 Request
                 if (urlData == "favicon.ico")
                 {
+                    ctx.Response.Close();
                     return;
                 }
 
@@ -641,7 +656,7 @@ namespace Elmetro.Ef.Broker
                                     bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, ref res);
 
                                     if (!isTokenlogin)
-                                        return;
+                                        throw new Exception(res.ErrorMessage); // the catch below answers and closes the response
                                 }
 
                                 //Byte 배열 변경
@@ -693,7 +708,7 @@ namespace Elmetro.Ef.Broker
                                 bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, ref res);
                                 
                                 if (!isTokenlogin)
-                                    return;
+                                    throw new Exception(res.ErrorMessage); // the catch below answers and closes the response
                             }
 
                             if (ServerType == "rm")
@@ -757,7 +772,7 @@ namespace Elmetro.Ef.Broker
                                     bool isTokenlogin = servicelibrary.SetUserToken(httputil, ykiho, ref res);
                                     
                                     if (!isTokenlogin)
-                                        return;
+                                        throw new Exception(res.ErrorMessage); // the catch below answers and closes the response
                                 }
 
                                 string strParam = reader.ReadToEnd();
@@ -820,7 +835,7 @@ namespace Elmetro.Ef.Broker
                                 {
                                     json = string.Empty;
                                     byte[] paramByte = Encoding.UTF8.GetBytes(reader.ReadToEnd());
-                                    string param = HttpUtility.UrlDecode(Uri.UnescapeDataString(Encoding.UTF8.GetString(paramByte)));
+                                    string param = HttpUtility.UrlDecode(Encoding.UTF8.GetString(paramByte));
 
                                     if (chkDtlLog.Checked)
                                     {
@@ -840,7 +855,11 @@ namespace Elmetro.Ef.Broker
                                         JObject metadata = jo.GetValue("metadata") as JObject;
                                         ykiho = metadata["YKIHO"].ToString();
                                     }
+                                    // an exception on the worker is handed to this thread's catch below, which answers
+                                    Exception workerError = null;
                                     Thread worker = new Thread(() =>
+                                    {
+                                    try
                                     {
 
                                     bool bFlag = false;
@@ -859,7 +878,7 @@ namespace Elmetro.Ef.Broker
                                         else
                                         {
                                             JObject jt = JObject.Parse(jsonData);
-                                            jt.Add("isValid", bFlag.ToString());
+                                            jt["isValid"] = bFlag.ToString();
                                             jsonData = jt.ToString();
 
                                             if (urlData == "createDoc")
@@ -877,7 +896,7 @@ namespace Elmetro.Ef.Broker
                                             }
                                         }
 
-                                        ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin") ?? string.Empty);
+                                        ctx.Response.AddHeader("Access-Control-Allow-Origin", AllowedOrigin(request));
                                         ctx.Response.AddHeader("Access-Control-Allow-Credentials", "true");
                                         ctx.Response.Headers.Set("Access-Control-Allow-Headers", "origin, x-requested-with, content-type, accept");
                                     ctx.Response.StatusCode = 200;
@@ -889,10 +908,17 @@ namespace Elmetro.Ef.Broker
                                         ctx.Response.Close();
 
                                         return;
+                                    }
+                                    catch (Exception e)
+                                    {
+                                        workerError = e;
+                                    }
                                     });
 
                                     worker.Start();
                                     worker.Join(); //worker.Join()은 동기적으로 작동될수 있게한다. 문서호출 처리에서만                              
+                                    if (workerError != null)
+                                        throw workerError;
                                 }
                                 catch (Exception ex)
                                 {
@@ -911,7 +937,7 @@ namespace Elmetro.Ef.Broker
                                 || urlData == "selectRvStdInqList" || urlData == "selectRvStdInqDetail" || urlData == "selectRvStdInqFileList" || urlData == "downloadFile")
                             {
                                 byte[] paramByte = Encoding.Default.GetBytes(reader.ReadToEnd());
-                                string param = HttpUtility.UrlDecode(Uri.UnescapeDataString(Encoding.Default.GetString(paramByte)));
+                                string param = HttpUtility.UrlDecode(Encoding.Default.GetString(paramByte));
 
                                 if (chkDtlLog.Checked)
                                 {
@@ -939,7 +965,7 @@ namespace Elmetro.Ef.Broker
                                 
                                 responseMsg = (string)service.InvokeMethod(urlData, new Object[] { dict });
 
-                                ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin") ?? string.Empty);
+                                ctx.Response.AddHeader("Access-Control-Allow-Origin", AllowedOrigin(request));
                                 ctx.Response.AddHeader("Access-Control-Allow-Credentials", "true");
                                 ctx.Response.Headers.Set("Access-Control-Allow-Headers", "origin, x-requested-with, content-type, accept");
                                 ctx.Response.StatusCode = 200;
@@ -955,7 +981,7 @@ namespace Elmetro.Ef.Broker
                                 try
                                 {
                                     byte[] paramByte = Encoding.Default.GetBytes(reader.ReadToEnd());
-                                    string param = HttpUtility.UrlDecode(Uri.UnescapeDataString(Encoding.Default.GetString(paramByte)));
+                                    string param = HttpUtility.UrlDecode(Encoding.Default.GetString(paramByte));
 
                                     if (chkDtlLog.Checked)
                                     {
@@ -965,7 +991,7 @@ namespace Elmetro.Ef.Broker
 
                                     responseMsg = httputil.Request(HHttpRequestMethodEnum.POST, HContentTypeEnum.ApplicationJson, param.ToString());
 
-                                    ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin") ?? string.Empty);
+                                    ctx.Response.AddHeader("Access-Control-Allow-Origin", AllowedOrigin(request));
                                     ctx.Response.AddHeader("Access-Control-Allow-Credentials", "true");
                                     ctx.Response.Headers.Set("Access-Control-Allow-Headers", "origin, x-requested-with, content-type, accept");
                                     ctx.Response.StatusCode = 200;
@@ -990,7 +1016,7 @@ namespace Elmetro.Ef.Broker
                             {
                                 string req = string.Empty;
                                 byte[] paramByte = Encoding.UTF8.GetBytes(reader.ReadToEnd());
-                                string param = HttpUtility.UrlDecode(Uri.UnescapeDataString(Encoding.UTF8.GetString(paramByte)));
+                                string param = HttpUtility.UrlDecode(Encoding.UTF8.GetString(paramByte));
 
                                 if (chkDtlLog.Checked)
                                 {
@@ -1012,7 +1038,7 @@ namespace Elmetro.Ef.Broker
                                     responseMsg = response.ToJson();
                                 }
                             
-                                ctx.Response.AddHeader("Access-Control-Allow-Origin", request.Headers.Get("Origin") ?? string.Empty);
+                                ctx.Response.AddHeader("Access-Control-Allow-Origin", AllowedOrigin(request));
                                 ctx.Response.AddHeader("Access-Control-Allow-Credentials", "true");
                                 ctx.Response.Headers.Set("Access-Control-Allow-Headers", "origin, x-requested-with, content-type, accept");
                                 ctx.Response.StatusCode = 200;
@@ -1255,6 +1281,7 @@ namespace Elmetro.Ef.Broker
 
             TcpClient tcps = handler;
             NetworkStream networkStream = tcps.GetStream();
+            FileStream fs = null;
 
             try
             {
@@ -1281,7 +1308,7 @@ namespace Elmetro.Ef.Broker
                     networkStream.Write(preSign, 0, preSign.Length);
                     
                     //파일 쓰기 시작
-                    FileStream fs = new FileStream(receivePath, FileMode.Create, FileAccess.Write, FileShare.None);
+                    fs = new FileStream(receivePath, FileMode.Create, FileAccess.Write, FileShare.None);
 
                     if (fileName != string.Empty)
                     {
@@ -1291,7 +1318,7 @@ namespace Elmetro.Ef.Broker
                         {
                             num = networkStream.Read(buffer, 0, buffer.Length);
                             fs.Write(buffer, 0, num);
-                        } while (fs.Length < FileLength);
+                        } while (num > 0 && fs.Length < FileLength); // 0: the sender closed the connection
                         //파일 쓰기 종료
                     }
 
@@ -1307,7 +1334,8 @@ namespace Elmetro.Ef.Broker
             }
             finally
             {
-
+                if (fs != null)
+                    fs.Close();
                 networkStream.Flush();
                 networkStream.Close();
                 tcps.Close();
@@ -1363,7 +1391,12 @@ namespace Elmetro.Ef.Broker
                             tryConnectCount += 1;
                             continue;
                         }
-                        else break;
+                        else
+                        {
+                            // '아니오': ignore the failed check and start
+                            bFlag = true;
+                            break;
+                        }
                     }
                     else
                     {
@@ -2155,6 +2188,7 @@ namespace Elmetro.Ef.Broker
             }
             catch (Exception)
             {
+                throw; // UpdateCheck reports the failed check and asks whether to retry
             }
         }
         public string GetAgentFileUrl(HSecurityTypeEnum securityType, String addUrl = null)

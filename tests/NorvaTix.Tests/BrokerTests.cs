@@ -44,6 +44,21 @@ namespace NorvaTix.Tests
             return JObject.Parse(StandIn.Post(operation, body));
         }
 
+        /// <summary>The Access-Control-Allow-Origin that selectDoc answers a page of that origin with.</summary>
+        private static string AllowedOrigin(string origin)
+        {
+            return StandIn.Pump(() =>
+            {
+                using (WebClient client = new WebClient())
+                {
+                    client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+                    client.Headers["Origin"] = origin;
+                    client.UploadString("http://127.0.0.1:9000/selectDoc", "ykiho=12345678&docNo=D000000001");
+                    return client.ResponseHeaders["Access-Control-Allow-Origin"] ?? "";
+                }
+            });
+        }
+
         [Fact]
         public void Server_start_listens_and_stop_closes()
         {
@@ -98,11 +113,23 @@ namespace NorvaTix.Tests
             Sandbox.Run(() =>
             {
                 StartBroker();
-                string docNo = (string)Call("createTmpDoc", "jsonData=" + Uri.EscapeDataString(Form))["data"]["docNo"];
+                string docNo = (string)Call("createTmpDoc", "jsonData=" + Uri.EscapeDataString(Form.Replace("감기", "A+B 5%")))["data"]["docNo"];
 
                 JObject doc = Call("selectDoc", "ykiho=12345678&docNo=" + docNo);
                 Assert.Equal("TMP", (string)doc["data"]["stat"]);
                 Assert.Equal("홍길동", (string)doc["data"]["elements"]["PAT_NM"]);
+                Assert.Equal("A+B 5%", (string)doc["data"]["elements"]["DIAG_TXT"]);
+
+                // the loaded document, changed and saved again as it came (with its isValid)
+                JObject loaded = (JObject)doc["data"];
+                loaded["metadata"]["DOC_NO"] = docNo;
+                loaded["elements"]["PAT_NM"] = "김철수";
+                Assert.True((bool)Call("updateTmpDoc", "jsonData=" + Uri.EscapeDataString(loaded.ToString()))["result"]);
+                Assert.Equal("김철수", (string)Call("selectDoc", "ykiho=12345678&docNo=" + docNo)["data"]["elements"]["PAT_NM"]);
+
+                // only pages of the document server may read the answers
+                Assert.Equal("http://127.0.0.1:9080", AllowedOrigin("http://127.0.0.1:9080"));
+                Assert.Equal("", AllowedOrigin("http://127.0.0.1:8080"));
 
                 Assert.True((bool)Call("updateTmpDocStat", "ykiho=12345678&docNo=" + docNo)["result"]);
                 Assert.False((bool)Call("deleteTmpDoc", "ykiho=12345678&docNo=" + docNo)["result"]);

@@ -63,7 +63,7 @@ namespace NorvaTix.Tests
         }
 
         [Fact]
-        public void A_failing_update_check_is_retried_three_times_and_the_start_gives_up()
+        public void A_failing_update_check_is_retried_three_times_and_the_start_gives_up_or_ignored_with_No()
         {
             StandIn.Stop();
             Sandbox.Run(() =>
@@ -73,6 +73,15 @@ namespace NorvaTix.Tests
                 Click(window, "btnServerStart");
                 Assert.Equal(4, answered());
                 Assert.False(Find<Button>(window, "btnServerStop").Enabled);
+            });
+            Sandbox.Run(() =>
+            {
+                var window = Open();
+                Func<int> answered = AnswerMessageBoxes(DialogResult.No);
+                Click(window, "btnServerStart");
+                Assert.Equal(1, answered());
+                Assert.True(Find<Button>(window, "btnServerStop").Enabled, Log(window));
+                new TcpClient("127.0.0.1", 9000).Close();
             });
         }
     }
